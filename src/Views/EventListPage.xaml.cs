@@ -34,7 +34,7 @@ namespace CawTab.Views
 
             // Null or empty input means the dialog was cancelled or left blank. Only an exact,
             // case-sensitive match opens the settings page.
-            if (!string.IsNullOrEmpty(input) && input.Equals(Constants.GaltalorPass))
+            if (!string.IsNullOrEmpty(input) && input.Equals(Constants.CedisPass))
 
             {
                 AppConfig actualConfig = App.ConfigManager.GetActualConfig();

@@ -1,0 +1,9 @@
+namespace CawTab.Models
+{
+    public class Presence
+    {
+        public string IDENTIFIER { get; set; }
+        public string NAME { get; set; }
+        public string DATE { get; set; }
+    }
+}
