@@ -30,6 +30,13 @@ namespace CawTab
         {
             InitializeComponent();
 
+            ConfigManager = new ConfigManager();
+            SoapWebService = new SoapService();
+            SoapWebService.UpdateConfig(ConfigManager.GetActualConfig());
+            ReaderManager = new ReaderItemManager(SoapWebService);
+            CenterManager = new CenterItemManager(SoapWebService);
+            EventManager = new ProjectEventManager(SoapWebService);
+
             // The NavigationPage root gives pushed pages a stack for PopAsync.
             MainPage = new NavigationPage(new ReaderListPage()) { BarTextColor = Color.White };
         }
