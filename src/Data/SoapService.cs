@@ -77,7 +77,7 @@ namespace CawTab.Data
                 reply = client.UploadString(url, envelope.ToString(SaveOptions.DisableFormatting));
             }
 
-            var esport = XElement.Parse(XDocument.Parse(reply).Descendants(tempuri + operation + "Result").Single().Value);
+            var esport = XElement.Parse(XDocument.Parse(reply).Descendants(tempuri + (operation + "Result")).Single().Value);
             var error = esport.Element("ERROR");
             if (error != null)
             {
