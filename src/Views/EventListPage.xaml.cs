@@ -122,9 +122,12 @@ namespace CawTab.Views
         void OnItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
           
-            // SelectedItem becomes null when the selection is cleared, and the page is still
-            // pushed with a null BindingContext.
+            // SelectedItem becomes null when the selection is cleared; no page is pushed then.
             ProjectEvent selectedEvent = e.SelectedItem as ProjectEvent;
+            if (selectedEvent == null)
+            {
+                return;
+            }
 
           
 

@@ -4,7 +4,9 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using CawTab.Data;
 using CawTab.Models;
+using CawTab.Views;
 using FormsHost;
+using Xamarin.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -98,6 +100,12 @@ namespace CawTab.Tests
             Assert.Contains("== ProjectEventPage\nHidroginástica\n(1) Identificador: \n[Verificar acesso]\n", output);
             Assert.Contains("ALERT: Ocorreu um erro\nSem acesso a este evento\n[OK]\n", output);
             Assert.Matches(@"\[Verificar acesso\]\n(\d+\. .*\n)*\d+\. Ana Silva \| \d{4}-\d\d-\d\d \d\d:\d\d:\d\d\n$", output);
+
+            // Back on the events, a platform clears the selection when the list is fetched again.
+            Run("select 1", "select 2", "back");
+            var navigation = (NavigationPage)Application.Current.MainPage;
+            navigation.CurrentPage.FindByName<ListView>("listView").SelectedItem = null;
+            Assert.IsType<EventListPage>(navigation.CurrentPage);
         }
 
         [Fact]
