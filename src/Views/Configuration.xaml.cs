@@ -49,7 +49,7 @@ namespace CawTab.Views
 
         void OnSpeakActivated(object sender, EventArgs e)
         {
-            var paymentMethod = (AppConfig)BindingContext;
+            var item = (AppConfig)BindingContext;
         }
     }
 }
